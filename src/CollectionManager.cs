@@ -137,7 +137,7 @@ public class CollectionManager : MonoBehaviour
             card.transform.Find("AnimationHolder/CardFrontHolder/PortraitBG").GetComponent<Image>().sprite = creatureBG;
             card.transform.Find("AnimationHolder/CardFrontHolder/PortraitBG").GetComponent<Image>().color = Color.white;
             card.transform.Find("AnimationHolder/CardFrontHolder/PortraitBG").GetChild(0).gameObject.SetActive(false);
-            creature = Instantiate(creatureSO.creaturePrefab, card.transform.Find("AnimationHolder/CardFrontHolder/PrefabHolder"));
+            creature = Instantiate((GameObject)creatureSO.creaturePrefab, card.transform.Find("AnimationHolder/CardFrontHolder/PrefabHolder"));
             creature.transform.localScale = scale;
             // The normal card shows a still pose; the golden copy keeps its Animator running.
             creature.GetComponentInChildren<Animator>().enabled = false;
@@ -157,7 +157,7 @@ public class CollectionManager : MonoBehaviour
                 card.transform.Find("AnimationHolder/CardFrontHolder/PortraitBG").GetComponent<Image>().sprite = creatureBG;
                 card.transform.Find("AnimationHolder/CardFrontHolder/PortraitBG").GetComponent<Image>().color = Color.white;
                 card.transform.Find("AnimationHolder/CardFrontHolder/PortraitBG").GetChild(0).gameObject.SetActive(false);
-                creature = Instantiate(creatureSO.creaturePrefab, card.transform.Find("AnimationHolder/CardFrontHolder/PrefabHolder"));
+                creature = Instantiate((GameObject)creatureSO.creaturePrefab, card.transform.Find("AnimationHolder/CardFrontHolder/PrefabHolder"));
                 creature.transform.localScale = scale;
                 creature.GetComponentInChildren<Animator>().enabled = true;
                 creaturesMap.Add(contentHolder.childCount - 1, creatureSO.name);

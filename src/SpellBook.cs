@@ -111,7 +111,7 @@ public class SpellBook : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         {
             for(int j = 1; j < ingredientsHolders[i].childCount; j++)
             {
-                ingredientsHolders[i].transform.GetChild(j).GetComponent<Image>().sprite = potionRecipes[index].ingredients[i].miniGameTasks[j-1].taskItem;
+                ingredientsHolders[i].transform.GetChild(j).GetComponent<Image>().sprite = (Sprite)potionRecipes[index].ingredients[i].miniGameTasks[j-1].taskItem;
             }
         }
 

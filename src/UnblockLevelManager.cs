@@ -142,7 +142,7 @@ public class UnblockLevelManager : MonoBehaviour
             item.GetComponent<RectTransform>().localScale = Vector3.one;
             if (GlobalVariables.selectedPotionRecipe != null)
             {
-                item.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = GlobalVariables.selectedPotionRecipe.ingredients[2].miniGameTasks[index].taskItem;
+                item.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = (Sprite)GlobalVariables.selectedPotionRecipe.ingredients[2].miniGameTasks[index].taskItem;
             }
         }
         catch (System.Exception e)
