@@ -25,22 +25,25 @@ public static class GlobalVariables
     public static readonly bool fullGameOwned = false;
 
     /// <summary>
-    /// Whether a task of the given ingredient of the selected recipe has this item.
+    /// Whether a task of the given ingredient of the selected recipe has this item; false with no
+    /// recipe selected.
     /// </summary>
     public static bool InRecipe(int ingredient, Sprite item)
     {
-        return FindTask(ingredient, item, false) != null;
+        return selectedPotionRecipe != null
+            && selectedPotionRecipe.ingredients[ingredient].miniGameTasks.Exists(task => task.taskItem == item);
     }
 
     /// <summary>
-    /// Marks the first task of the given ingredient that has this item and is not completed yet.
+    /// Marks the first task of the given ingredient that has this item and is not completed yet
+    /// (callers check that a recipe is selected).
     /// </summary>
     public static void CompleteTask(int ingredient, Sprite item)
     {
-        MiniGameTask task = FindTask(ingredient, item, true);
-        if (task != null)
+        MiniGameTask found = selectedPotionRecipe.ingredients[ingredient].miniGameTasks.Find(task => task.taskItem == item && !task.completed);
+        if (found != null)
         {
-            task.completed = true;
+            found.completed = true;
         }
     }
 
@@ -49,18 +52,7 @@ public static class GlobalVariables
     /// </summary>
     public static bool AllGamesPlayed()
     {
-        if (selectedPotionRecipe == null)
-        {
-            return false;
-        }
-        foreach (MiniGameTasks ingredient in selectedPotionRecipe.ingredients)
-        {
-            if (ingredient == null || !ingredient.miniGamePlayed)
-            {
-                return false;
-            }
-        }
-        return true;
+        return selectedPotionRecipe != null && selectedPotionRecipe.ingredients.TrueForAll(ingredient => ingredient.miniGamePlayed);
     }
 
     /// <summary>
@@ -68,25 +60,8 @@ public static class GlobalVariables
     /// </summary>
     public static bool AllTasksCompleted()
     {
-        if (selectedPotionRecipe == null)
-        {
-            return false;
-        }
-        foreach (MiniGameTasks ingredient in selectedPotionRecipe.ingredients)
-        {
-            if (ingredient == null)
-            {
-                return false;
-            }
-            foreach (MiniGameTask task in ingredient.miniGameTasks)
-            {
-                if (!task.completed)
-                {
-                    return false;
-                }
-            }
-        }
-        return true;
+        return selectedPotionRecipe != null
+            && selectedPotionRecipe.ingredients.TrueForAll(ingredient => ingredient.miniGameTasks.TrueForAll(task => task.completed));
     }
 
     /// <summary>
@@ -102,24 +77,5 @@ public static class GlobalVariables
         lastCreatureUnlocked = "";
         previousScene = null;
         sceneToLoad = "02_HomeScreen";
-    }
-
-    private static MiniGameTask FindTask(int ingredient, Sprite item, bool onlyNotCompleted)
-    {
-        if (selectedPotionRecipe == null || item == null
-            || ingredient < 0 || ingredient >= selectedPotionRecipe.ingredients.Count
-            || selectedPotionRecipe.ingredients[ingredient] == null)
-        {
-            return null;
-        }
-        foreach (MiniGameTask task in selectedPotionRecipe.ingredients[ingredient].miniGameTasks)
-        {
-            // UnityEngine.Object equality: the same sprite asset.
-            if (task.taskItem == item && !(onlyNotCompleted && task.completed))
-            {
-                return task;
-            }
-        }
-        return null;
     }
 }
