@@ -66,7 +66,8 @@ public class Plant : LevelManagerBase {
             case 2:
                 // seed select popup
                 transform.Find("HoleHolder").GetComponent<Button>().enabled = false;
-                GameObject.Find("Canvas").GetComponent<MenuManager>().ShowPopUpMenu(GameObject.Find("Canvas/PopUps/PopUpSelectItem"));
+                // Transform.Find: the pop-up is inactive (its Awake and every close deactivate it).
+                GameObject.Find("Canvas").GetComponent<MenuManager>().ShowPopUpMenu(GameObject.Find("Canvas").transform.Find("PopUps/PopUpSelectItem").gameObject);
                 GetComponent<DressUpEventListener>().RemoveAllListeners();
                 GetComponent<DressUpEventListener>().AddListener(SelectSeed);
                 break;
