@@ -6,7 +6,7 @@ using Xunit;
 
 public class GardeningTests : EngineTest
 {
-    static readonly DressUpEvent seeds = ScriptableObject.CreateInstance<DressUpEvent>();
+    DressUpEvent seeds;
 
     [Fact]
     public void PlantsGrowFromRakingToWateringThenNextLeadsToPotionMaking()
@@ -88,8 +88,9 @@ public class GardeningTests : EngineTest
     }
 
     // The scene: a level manager counting n plants, each with its rake, shovel and watering can.
-    static Plant[] Scene(int n)
+    Plant[] Scene(int n)
     {
+        seeds = ScriptableObject.CreateInstance<DressUpEvent>();
         var plants = new Plant[n];
         var plantDone = ScriptableObject.CreateInstance<GameEvent>();
         EngineHost.OpenScene("08_Gardening", () =>
