@@ -52,7 +52,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name) { activeSelfFlag = source.activeSelfFlag, tag = source.tag, layer = source.layer };
+            var go = new GameObject(source.name) { activeSelfFlag = source.activeSelfFlag };
             map[source] = go;
             if (source.transform is RectTransform r)
             {
@@ -60,9 +60,6 @@ namespace UnityEngine
                 rect.m_SizeDelta = r.m_SizeDelta;
                 rect.m_OffsetMin = r.m_OffsetMin;
                 rect.m_OffsetMax = r.m_OffsetMax;
-                rect.m_AnchorMin = r.m_AnchorMin;
-                rect.m_AnchorMax = r.m_AnchorMax;
-                rect.m_Pivot = r.m_Pivot;
             }
             Transform t = go.transform;
             t.m_LocalPosition = source.transform.m_LocalPosition;

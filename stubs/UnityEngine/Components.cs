@@ -20,7 +20,6 @@ namespace UnityEngine
         internal string state;
 
         public float length { get { return 0f; } }
-        public float normalizedTime { get { return 0f; } }
         public bool IsName(string name) { return state == name; }
     }
 
@@ -44,12 +43,10 @@ namespace UnityEngine
         public bool GetBool(string name) { return m_Bools.TryGetValue(name, out bool v) && v; }
         /// <summary>Nothing consumes a trigger: GetBool reads it as set.</summary>
         public void SetTrigger(string name) { m_Bools[name] = true; }
-        public void ResetTrigger(string name) { m_Bools[name] = false; }
     }
 
     public class AudioSource : Behaviour
     {
-        public bool loop;
         [NonSerialized] bool m_Playing;
 
         public bool isPlaying { get { return m_Playing && isActiveAndEnabled; } }
@@ -71,19 +68,11 @@ namespace UnityEngine
         public void Stop() { m_Playing = false; }
     }
 
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
-    }
-
     public class Canvas : Behaviour
     {
         public bool overrideSorting;
         public int sortingOrder;
         public float planeDistance = 100;
-        public RenderMode renderMode;
     }
 
     /// <summary>Camera.main: a screen point is the same world point.</summary>
@@ -106,7 +95,6 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
     }
 
     public class Collider2D : Behaviour

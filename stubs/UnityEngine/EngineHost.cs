@@ -224,14 +224,13 @@ namespace UnityEngine
         public static void MouseDown(Vector2 position)
         {
             Input.mousePosition = position;
-            Input.mouseDown[0] = Input.mouseHeld[0] = true;
+            Input.mouseDown[0] = true;
         }
 
         public static void MouseUp(Vector2 position)
         {
             Input.mousePosition = position;
             Input.mouseUp[0] = true;
-            Input.mouseHeld[0] = false;
         }
 
         public static void Touch(Vector2 position, TouchPhase phase) { Input.touches.Add(new Touch { position = position, phase = phase }); }
@@ -412,11 +411,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && i.method == method);
         }
 
         // ---- destroying ----

@@ -8,7 +8,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -18,9 +17,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate call) { m_Calls.Add(call); }
         protected void Remove(Delegate call) { m_Calls.Remove(call); }
         public void RemoveAllListeners() { m_Calls.Clear(); }
-
-        /// <summary>Listeners added at run time (editor-wired ones are added the same way by the host).</summary>
-        public int ListenerCount { get { return m_Calls.Count; } }
 
         protected void Raise(params object[] args)
         {

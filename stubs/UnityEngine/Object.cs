@@ -23,8 +23,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() { return m_Id; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
         public override int GetHashCode() { return m_Id; }
@@ -53,14 +51,6 @@ namespace UnityEngine
         {
             if (IsNull(obj)) return;
             if (obj is GameObject || obj is Component) EngineHost.QueueDestroy(obj);
-            else obj.destroyed = true;
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            if (obj is GameObject go) EngineHost.DestroyNow(go);
-            else if (obj is Component c) EngineHost.DestroyComponentNow(c);
             else obj.destroyed = true;
         }
 

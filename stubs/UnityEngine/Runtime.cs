@@ -13,14 +13,10 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return EngineHost.FrameTime; } }
         public static float time { get { return EngineHost.time; } }
         public static float timeSinceLevelLoad { get { return EngineHost.time - EngineHost.levelLoadTime; } }
-        public static int frameCount { get { return EngineHost.frameCount; } }
-        public static float timeScale { get; set; } = 1;
     }
 
     public static class Application
     {
-        public static bool isPlaying { get { return true; } }
-
         [Obsolete("Use SceneManager.LoadScene")]
         public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
 
@@ -37,8 +33,6 @@ namespace UnityEngine
             if (EngineHost.EchoLog) Console.WriteLine(line);
         }
 
-        public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Log(message); }
     }
 
     /// <summary>Saved settings, kept in memory.</summary>
@@ -47,14 +41,11 @@ namespace UnityEngine
         static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
 
         public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { s_Values.Remove(key); }
         public static void DeleteAll() { s_Values.Clear(); }
         public static void Save() { }
         public static void SetInt(string key, int value) { s_Values[key] = value; }
-        public static void SetFloat(string key, float value) { s_Values[key] = value; }
         public static void SetString(string key, string value) { s_Values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) { return s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
     }
 
@@ -63,8 +54,6 @@ namespace UnityEngine
         None,
         Backspace,
         Escape,
-        Space,
-        Return
     }
 
     public enum TouchPhase
@@ -80,7 +69,6 @@ namespace UnityEngine
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     /// <summary>Input state that the host sets for one frame (mousePosition stays).</summary>
@@ -88,7 +76,7 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static readonly HashSet<string> buttonsDown = new HashSet<string>();
-        internal static readonly bool[] mouseDown = new bool[3], mouseUp = new bool[3], mouseHeld = new bool[3];
+        internal static readonly bool[] mouseDown = new bool[3], mouseUp = new bool[3];
         internal static readonly List<Touch> touches = new List<Touch>();
 
         public static Vector3 mousePosition { get; internal set; }
@@ -99,7 +87,6 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
         public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
         public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
-        public static bool GetMouseButton(int button) { return mouseHeld[button]; }
 
         internal static void EndFrame()
         {
@@ -113,7 +100,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             EndFrame();
-            Array.Clear(mouseHeld, 0, 3);
             mousePosition = Vector3.zero;
         }
     }
@@ -127,8 +113,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static int width { get { return 1920; } }
-        public static int height { get { return 1080; } }
     }
 
     /// <summary>The asset table: paths as under a Resources folder, without extension.</summary>

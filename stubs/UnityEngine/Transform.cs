@@ -88,12 +88,6 @@ namespace UnityEngine
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true;
-            return false;
-        }
-
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
         /// <summary>Adding a RectTransform replaces the plain Transform, keeping place and children.</summary>
@@ -114,7 +108,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         internal Vector2 m_SizeDelta = new Vector2(100, 100);
-        internal Vector2 m_OffsetMin, m_OffsetMax, m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f);
+        internal Vector2 m_OffsetMin, m_OffsetMax;
 
         public Vector2 anchoredPosition
         {
@@ -125,8 +119,5 @@ namespace UnityEngine
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Vector2 offsetMin { get { return m_OffsetMin; } set { m_OffsetMin = value; } }
         public Vector2 offsetMax { get { return m_OffsetMax; } set { m_OffsetMax = value; } }
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        public bool raycastTarget = true;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
@@ -36,7 +35,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public bool preserveAspect;
-        public float fillAmount = 1;
     }
 
     public class Text : MaskableGraphic
