@@ -77,10 +77,9 @@ public class ItemDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         {
             if (target.ItemStay(this))
             {
-                // The target finished with the item while it is still dragged: it goes back.
+                // The target finished with the item while it is still dragged: used, it stays out of its holder.
                 dragging = false;
                 ExitAllTargets();
-                ReturnToStart();
                 OnItemDone.Invoke();
                 return;
             }
