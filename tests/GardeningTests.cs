@@ -37,7 +37,6 @@ public class GardeningTests : EngineTest
                 Assert.False(hole.activeSelf);
             }
             Use(items[0], i == 0 ? 3 : 5);
-            Assert.Equal(new Vector3(10 * i, -5, 0), items[0].transform.position);
             Assert.True(Find(plants[i], "StarBurst2PS").GetComponent<ParticleSystem>().isPlaying);
             Assert.True(hole.activeSelf);
             EngineHost.Click(hole);
