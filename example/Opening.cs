@@ -16,8 +16,6 @@ public static class Opening
         {
             EngineHost.Frame();
         }
-        Console.WriteLine("Log:");
-        EngineHost.Log.ForEach(line => Console.WriteLine("  " + line));
         Console.WriteLine("Calls to the Android activity: " + string.Join(", ", EngineHost.ActivityCalls));
         Console.WriteLine("Music playing: " + HomeScreenStarted());
     }

@@ -19,13 +19,10 @@ namespace UnityEngine
 
         /// <summary>The build settings' scene list: LoadScene(int) reads it.</summary>
         public static readonly List<string> BuildScenes = new List<string>();
-        /// <summary>Every Debug.Log line.</summary>
-        public static readonly List<string> Log = new List<string>();
         /// <summary>Every call that reached the Android activity stand-in.</summary>
         public static readonly List<string> ActivityCalls = new List<string>();
         public static readonly List<string> OpenedURLs = new List<string>();
         public static bool QuitRequested;
-        public static bool EchoLog;
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -64,7 +61,6 @@ namespace UnityEngine
             frameCount = 0;
             time = levelLoadTime = 0;
             BuildScenes.Clear();
-            Log.Clear();
             ActivityCalls.Clear();
             OpenedURLs.Clear();
             QuitRequested = false;

@@ -26,12 +26,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message)
-        {
-            string line = message == null ? "Null" : message.ToString();
-            EngineHost.Log.Add(line);
-            if (EngineHost.EchoLog) Console.WriteLine(line);
-        }
+        public static void Log(object message) { Console.WriteLine(message == null ? "Null" : message.ToString()); }
 
     }
 
