@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -50,7 +49,7 @@ public class DressUpTests : EngineTest
             }
             Canvas();
             var manager = Make("Manager", typeof(DressUpEventListener), typeof(DressUpLevelManager));
-            typeof(DressUpEventListener).GetField("dressUpEvent", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager.GetComponent<DressUpEventListener>(), ev);
+            Inspector(manager.GetComponent<DressUpEventListener>(), "dressUpEvent", ev);
             manager.GetComponent<DressUpLevelManager>().characterHolder = Make("CharacterHolder").transform;
         });
         EngineHost.Frame();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -65,6 +66,12 @@ public abstract class EngineTest
             prefab.AddComponent(type);
         }
         return prefab;
+    }
+
+    /// <summary>Sets a private [SerializeField] field, as the Inspector would.</summary>
+    protected static void Inspector(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
     }
 
     /// <summary>The scene's Canvas with its MenuManager and the transition that LoadAdequateScene plays.</summary>

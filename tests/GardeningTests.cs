@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -104,14 +103,14 @@ public class GardeningTests : EngineTest
             Make(manager.hintButtonHolder, "Button", typeof(Button)).GetComponent<Button>().onClick.AddListener(manager.HintButtonClick);
             manager.contentHolder = Make("Canvas/Tasks", typeof(RectTransform)).transform;
             var listener = manager.gameObject.AddComponent<GameEventListener>();
-            Set(listener, "gameEvent", plantDone);
+            Inspector(listener, "gameEvent", plantDone);
             listener.AddListener(manager.ActionDoneInPhase);
             manager.levelConfig = new[] { new Phase { itemsInPhase = new GameObject[n] } };
             for (int i = 0; i < n; i++)
             {
                 GameObject p = Make("Plant" + i, typeof(Plant), typeof(DressUpEventListener));
                 p.transform.position = new Vector3(10 * i, 0, 0);
-                Set(p.GetComponent<DressUpEventListener>(), "dressUpEvent", seeds);
+                Inspector(p.GetComponent<DressUpEventListener>(), "dressUpEvent", seeds);
                 Plant plant = plants[i] = p.GetComponent<Plant>();
                 plant.plantDone = plantDone;
                 manager.levelConfig[0].itemsInPhase[i] = p;
@@ -170,10 +169,5 @@ public class GardeningTests : EngineTest
     static GameObject Find(Component parent, string path)
     {
         return parent.transform.Find(path).gameObject;
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
     }
 }
