@@ -34,7 +34,6 @@ namespace UnityEngine
                 {
                     if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
                 }
-                clone.transform.Attach(null);
                 Vector3 world = source.transform.position;
                 if (parent != null)
                 {
