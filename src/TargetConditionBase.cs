@@ -21,6 +21,8 @@ public class TargetConditionBase : MonoBehaviour
     protected bool targetDone;
     // Pairs enter and exit: an item that entered while the target was done raises no exit.
     protected bool itemInside;
+    // The Effect_ component of each entry of effects, by the entry's index.
+    private readonly List<Component> entryEffects = new List<Component>();
 
     /// <summary>
     /// The item has moved into the target's collider.
@@ -103,8 +105,8 @@ public class TargetConditionBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs every effect through the Effect_ component its type names on this object, when the
-    /// moment matches effectTrigger.
+    /// Runs every effect through its own component of the Effect_ class its type names, added on
+    /// this object the first time the entry runs, when the moment matches effectTrigger.
     /// </summary>
     protected void RunEffects(EEffectTriggerEnum moment)
     {
@@ -112,20 +114,24 @@ public class TargetConditionBase : MonoBehaviour
         {
             return;
         }
-        foreach (EffectParameters parameters in effects)
+        for (int i = 0; i < effects.Count; i++)
         {
+            EffectParameters parameters = effects[i];
             System.Type effectClass = EffectClass(parameters.effectType);
             if (effectClass == null)
             {
                 Debug.Log("Effect not handled: " + parameters.effectType);
                 continue;
             }
-            Component effect = GetComponent(effectClass);
-            if (effect == null)
+            while (entryEffects.Count <= i)
             {
-                effect = gameObject.AddComponent(effectClass);
+                entryEffects.Add(null);
             }
-            ((IEffectClass)effect).DoEffect(parameters);
+            if (entryEffects[i] == null)
+            {
+                entryEffects[i] = gameObject.AddComponent(effectClass);
+            }
+            ((IEffectClass)entryEffects[i]).DoEffect(parameters);
         }
     }
 

@@ -32,7 +32,7 @@ public class EffectsTests : EngineTest
             {
                 Obj("A", true), Obj("B", true), Obj("C", false, typeof(Image)), Obj("D", true, typeof(Image)),
                 Obj("E", false), Obj("F", true), Obj("G", false), Obj("H", true, typeof(ParticleSystem)),
-                Obj("I", true, typeof(ParticleSystem)),
+                Obj("I", true, typeof(ParticleSystem)), Obj("J", false, typeof(Image)),
             };
             Make("G/Body", typeof(Animator));
             enter = Make<TargetConditionBase>("Enter");
@@ -54,7 +54,7 @@ public class EffectsTests : EngineTest
         sound.Find("Rake").GetComponent<AudioSource>().Play();
         enter.effects.AddRange(new[]
         {
-            E(EffectsEnum.ScaleIn, o[0]), E(EffectsEnum.ScaleOut, o[1]), E(EffectsEnum.FadeIn, o[2]),
+            E(EffectsEnum.ScaleIn, o[0]), E(EffectsEnum.ScaleOut, o[1]), E(EffectsEnum.FadeIn, o[2]), E(EffectsEnum.FadeIn, o[9]),
             E(EffectsEnum.FadeOut, o[3]), E(EffectsEnum.EnableObject, o[4]), E(EffectsEnum.DisableObject, o[5]),
             E(EffectsEnum.PlayAnimation, o[6]), E(EffectsEnum.PlayStopParticle, o[7], true),
             E(EffectsEnum.PlayStopParticle, o[8]), E(EffectsEnum.PlayStopSound, o[0], true), E(EffectsEnum.PlayStopSound, o[0]),
@@ -77,9 +77,10 @@ public class EffectsTests : EngineTest
         EngineHost.Run(1);
         Assert.Equal(Vector3.one, o[0].transform.localScale);
         Assert.Equal(Vector3.zero, o[1].transform.localScale);
-        Assert.True(o[2].activeSelf);
-        // Alpha steps are not clamped: fully opaque and fully clear.
-        Assert.True(o[2].GetComponent<Image>().color.a >= 1f && o[3].GetComponent<Image>().color.a <= 0f);
+        Assert.True(o[2].activeSelf && o[9].activeSelf);
+        // Alpha steps are not clamped: fully opaque and fully clear; each FadeIn entry fades its own object.
+        Assert.True(o[2].GetComponent<Image>().color.a >= 1f && o[9].GetComponent<Image>().color.a >= 1f);
+        Assert.True(o[3].GetComponent<Image>().color.a <= 0f);
         Assert.True(o[4].activeSelf && !o[5].activeSelf && o[6].activeSelf);
         Assert.True(Playing(o[6].GetComponentInChildren<Animator>(), "Spin"));
         Assert.True(o[7].GetComponent<ParticleSystem>().isPlaying);
