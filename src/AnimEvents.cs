@@ -67,8 +67,8 @@ public class AnimEvents : MonoBehaviour
 
     public void PlaySorceresAnimation()
     {
-        StopCoroutine(CharacterSelectedCoroutine());
-        StartCoroutine(CharacterSelectedCoroutine());
+        StopCoroutine("CharacterSelectedCoroutine");
+        StartCoroutine("CharacterSelectedCoroutine");
     }
 
     private IEnumerator CharacterSelectedCoroutine() 

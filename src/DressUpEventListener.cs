@@ -51,6 +51,7 @@ public class DressUpEventListener : MonoBehaviour
 /// <summary>
 /// A concrete subclass so the two-argument UnityEvent can be serialized.
 /// </summary>
+[System.Serializable]
 public class DressUpUnityEvent : UnityEvent<string, Object>
 {
 }

@@ -9,8 +9,8 @@ public class Effect_Activate : MonoBehaviour, IEffectClass
 {
     public void DoEffect(EffectParameters effectParameters = default)
     {
-        StopCoroutine(EffectCoroutine(effectParameters));
-        StartCoroutine(EffectCoroutine(effectParameters));
+        StopCoroutine("EffectCoroutine");
+        StartCoroutine("EffectCoroutine", effectParameters);
     }
 
     private IEnumerator EffectCoroutine(EffectParameters effectParameters)

@@ -22,8 +22,8 @@ public class Effect_FadeIn : MonoBehaviour, IEffectClass
 
         tmpColor = new Color(0, 0, 0, factor);
         
-        StopCoroutine(EffectCoroutine(effectParameters));
-        StartCoroutine(EffectCoroutine(effectParameters));
+        StopCoroutine("EffectCoroutine");
+        StartCoroutine("EffectCoroutine", effectParameters);
     }
 
     private IEnumerator EffectCoroutine(EffectParameters effectParameters)

@@ -16,7 +16,7 @@ public class Effect_FadeInByAmount : MonoBehaviour, IEffectClass
         if (tmpImages == null)
         {
             tmpImages = effectParameters.gameObject.GetComponentsInChildren<Image>(true);
-            gameObject.SetActive(true);
+            effectParameters.gameObject.SetActive(true);
 
             foreach (var image in tmpImages)
             {

@@ -21,8 +21,8 @@ public class Effect_FadeOut : MonoBehaviour, IEffectClass
         tmpImages = effectParameters.gameObject.GetComponentsInChildren<Image>(includeInactive: true);
         tmpColor = new Color(0, 0, 0, factor);
 
-        StopCoroutine(EffectCoroutine(effectParameters));
-        StartCoroutine(EffectCoroutine(effectParameters));
+        StopCoroutine("EffectCoroutine");
+        StartCoroutine("EffectCoroutine", effectParameters);
     }
 
  

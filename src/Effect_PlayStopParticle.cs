@@ -8,8 +8,8 @@ public class Effect_PlayStopParticle : MonoBehaviour, IEffectClass
         // Checked up front so that a target without particles logs a message and does nothing.
         if(effectParameters.gameObject.GetComponentInChildren<ParticleSystem>() != null)
         {
-            StopCoroutine(EffectCoroutine(effectParameters));
-            StartCoroutine(EffectCoroutine(effectParameters));
+            StopCoroutine("EffectCoroutine");
+            StartCoroutine("EffectCoroutine", effectParameters);
         }
         else
         {

@@ -10,8 +10,8 @@ public class Effect_PlayStopSound : MonoBehaviour, IEffectClass
         // Without a SoundManager the request is only logged.
         if(SoundManager.Instance != null)
         {
-            StopCoroutine(EffectCoroutine(effectParameters));
-            StartCoroutine(EffectCoroutine(effectParameters));
+            StopCoroutine("EffectCoroutine");
+            StartCoroutine("EffectCoroutine", effectParameters);
         }
         else
         {

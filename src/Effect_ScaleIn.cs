@@ -17,8 +17,8 @@ public class Effect_ScaleIn : MonoBehaviour, IEffectClass
 
         scaleVector = new Vector3(factor, factor, factor);
 
-        StopCoroutine(EffectCoroutine(effectParameters));
-        StartCoroutine(EffectCoroutine(effectParameters));
+        StopCoroutine("EffectCoroutine");
+        StartCoroutine("EffectCoroutine", effectParameters);
     }
 
  

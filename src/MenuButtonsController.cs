@@ -66,10 +66,10 @@ public class MenuButtonsController : MonoBehaviour, IBeginDragHandler, IDragHand
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        Debug.Log("Begin drag: " + EventSystem.current.currentSelectedGameObject.name);
+        Debug.Log("Begin drag: " + eventData.pointerPress);
         // A drag that starts on the open-menu button still toggles the menu, because a drag does
         // not produce a click.
-        if (EventSystem.current.currentSelectedGameObject.name == "ButtonOpenMenu")
+        if (eventData.pointerPress != null && eventData.pointerPress.name == "ButtonOpenMenu")
         {
             ShowHideMenuButtons();
         }

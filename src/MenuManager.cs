@@ -199,13 +199,12 @@ public class MenuManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A pop-up pauses the game; stopping HidePopUp keeps a close still in progress from
-    /// deactivating a pop-up that was just opened again.
+    /// A pop-up pauses the game; HidePopUp leaves a pop-up that was opened again while closing
+    /// active.
     /// </summary>
     public void ShowPopUpMenu(GameObject menu)
     {
         GlobalVariables.paused = true;
-        StopCoroutine("HidePopUp");
         ButtonClickSound();
         menu.gameObject.SetActive(true);
         currentPopUpMenu = menu.GetComponent<Menu>();
@@ -227,7 +226,10 @@ public class MenuManager : MonoBehaviour
         // The panel is deactivated only after the current animation state's length has passed, so
         // the close animation gets to finish.
         yield return new WaitForSeconds(menu.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
-        menu.gameObject.SetActive(false);
+        if (!menu.GetComponent<Menu>().IsOpen)
+        {
+            menu.gameObject.SetActive(false);
+        }
     }
 
     /// <summary>

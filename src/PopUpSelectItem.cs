@@ -64,6 +64,11 @@ public class PopUpSelectItem : MonoBehaviour
         gameObject.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        SelectCategoryButton.categorySelected.RemoveListener(OnCategorySelected);
+    }
+
     public void ItemSelected()
     {
         // With nothing selected in the EventSystem the click is ignored, because the item index

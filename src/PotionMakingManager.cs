@@ -302,9 +302,8 @@ public class PotionMakingManager : LevelManagerBase {
                 if (i > 0) {
                     collectionSave += "#";
                 }
-                // Contains matches substrings, so a name that is part of another name also marks
-                // that other entry.
-                if (creatures[i].Contains(creatureName)) {
+                // Only this creature's own entry, plain or already golden, is marked.
+                if (creatures[i] == creatureName || creatures[i] == creatureName + "G") {
                     creatures[i] = creatureName + "G";
                     found = true;
                 }

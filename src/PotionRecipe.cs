@@ -26,9 +26,8 @@ public class PotionRecipe : ScriptableObject
             {
                 for (int i = 0; i < collectionStrings.Length; i++)
                 {
-                    // Substring match, so a recipe whose name is contained in another saved name
-                    // also counts as unlocked.
-                    if (collectionStrings[i].Contains(name))
+                    // A record is the recipe's name, with a trailing 'G' once golden.
+                    if (collectionStrings[i] == name || collectionStrings[i] == name + "G")
                     {
                         return true;
                     }
@@ -53,9 +52,8 @@ public class PotionRecipe : ScriptableObject
             {
                 for (int i = 0; i < collectionStrings.Length; i++)
                 {
-                    // Golden means a matching record whose last character is 'G'; an empty record
-                    // between two '#' characters would throw here.
-                    if (collectionStrings[i].Contains(name) && collectionStrings[i][collectionStrings[i].Length - 1] == 'G')
+                    // Golden means the record is the recipe's name followed by 'G'.
+                    if (collectionStrings[i] == name + "G")
                     {
                         return true;
                     }

@@ -12,11 +12,15 @@ public class SelectCategoryButton : Button {
     public static UnityEventString categorySelected = new UnityEventString();
 
 	protected override void Awake() {            
-        // The listener is added to a static event and never removed, so handlers from destroyed
-        // buttons stay registered after a scene reload.
+        // The listener is added to a static event, so OnDestroy removes it again.
         categorySelected.AddListener(OnCategorySelected);
 		onClick.AddListener(SelectCategory);
 	}
+
+    protected override void OnDestroy() {
+        categorySelected.RemoveListener(OnCategorySelected);
+        base.OnDestroy();
+    }
 
     protected override void Start() {
         // The "Wands" tab selects itself on start so that one category is always shown as active.

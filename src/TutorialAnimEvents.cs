@@ -36,8 +36,8 @@ public class TutorialAnimEvents : MonoBehaviour
     {
         if(step.stepType == TutorialStepType.Drag)
         {
-            StopCoroutine(MoveTutorialPointerCoroutine(step));
-            StartCoroutine(MoveTutorialPointerCoroutine(step));
+            StopCoroutine("MoveTutorialPointerCoroutine");
+            StartCoroutine("MoveTutorialPointerCoroutine", step);
         }
         else
         {

@@ -82,7 +82,7 @@ public class TutorialController : MonoBehaviour
             tutorialAnim.Play(TutorialStepType.None.ToString());
         }
 
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) && GetCurrentStep() != null)
         {
             // Text steps advance on release. Other steps restart the current step unless its delay
             // is still pending.
@@ -147,7 +147,7 @@ public class TutorialController : MonoBehaviour
         stepCounter = index;
 
         // An index past the end only lifts blocking. Unlike NextStep, it does not raise
-        // tutorialFinished or deactivate the object.
+        // tutorialFinished or deactivate the object, and Update then leaves releases alone.
         if (index < tutorialSteps.Count)
         {
             if (blockEnabled)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -94,6 +95,13 @@ public class HomeScreenTests : EngineTest
         Transform buttons = Mm.transform.Find("MenuButtons/AnimationHolder");
         EngineHost.Click(buttons.Find("ButtonOpenMenu").gameObject);
         Assert.True(buttons.GetComponent<Animator>().GetBool("ShowMenuButtons"));
+        // A drag toggles the menu only when it starts on the open-menu button.
+        EngineHost.Drag(buttons.parent.gameObject, Vector2.zero, Vector2.one);
+        EventSystem.current.SetSelectedGameObject(null);
+        EngineHost.Drag(buttons.parent.gameObject, Vector2.zero, Vector2.one);
+        Assert.True(buttons.GetComponent<Animator>().GetBool("ShowMenuButtons"));
+        EngineHost.Drag(buttons.Find("ButtonOpenMenu").gameObject, Vector2.zero, Vector2.one);
+        Assert.False(buttons.GetComponent<Animator>().GetBool("ShowMenuButtons"));
         EngineHost.Click(buttons.Find("ButtonRateUs").gameObject);
         Assert.True(GlobalVariables.paused && rate.activeSelf && rate.GetComponent<Menu>().IsOpen);
         EngineHost.Click(buttons.Find("ButtonHomeScreen").gameObject);

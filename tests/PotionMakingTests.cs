@@ -130,7 +130,7 @@ public class PotionMakingTests : EngineTest
     [Fact]
     public void ATaskLeftMakesAMonsterAndASecondCreatureIsSavedGolden()
     {
-        PlayerPrefs.SetString("Collection", "CreatureA");
+        PlayerPrefs.SetString("Collection", "CreatureAB#CreatureA");
         Open(false);
         Assert.Equal(3, pm.collectedItemsHolder.childCount);
         DropAll();
@@ -140,10 +140,10 @@ public class PotionMakingTests : EngineTest
         Assert.True(Playing(pm.gameplayAnimator, "Transformation_Monster"));
         Assert.Equal("Oops!", Header());
         Assert.True(popUp.GetComponent<Menu>().IsOpen);
-        Assert.Equal("CreatureA#" + monster, PlayerPrefs.GetString("Collection"));
+        Assert.Equal("CreatureAB#CreatureA#" + monster, PlayerPrefs.GetString("Collection"));
 
         Open(true);
         DropAll();
-        Assert.Equal("CreatureAG#" + monster, PlayerPrefs.GetString("Collection"));
+        Assert.Equal("CreatureAB#CreatureAG#" + monster, PlayerPrefs.GetString("Collection"));
     }
 }

@@ -97,4 +97,32 @@ public class UnblockTests : EngineTest
         Assert.Equal("06_PotionMaking", GlobalVariables.sceneToLoad);
         Assert.True(Playing(TransitionOf(menu), "TransitionShow"));
     }
+
+    // A 5x3 board: a 2x2 block at (0,0), a small block at (3,1), cell (0,2) taken in the level data.
+    [Fact]
+    public void BlocksStopAtEveryTakenCellBesideTheirWholeSideOnANonSquareBoard()
+    {
+        Block("Square", 200, 200);
+        Block("Small", 100, 100);
+        EngineHost.Resource("MiniGameUnblock/ExitMarker", Prefab("ExitMarker", typeof(RectTransform)));
+        var level = ScriptableObject.CreateInstance<UnblockLevelData>();
+        level.unitSize = 100;
+        level.boardSize = new Vector2Int(5, 3);
+        level.boardScale = Vector2.one;
+        level.takenPositions = new bool[15];
+        level.takenPositions[10] = true;
+        level.blocksOnBoard.Add(new BlockOnBoard { prefabName = "Square", onBoardPosition = Vector2.zero });
+        level.blocksOnBoard.Add(new BlockOnBoard { prefabName = "Small", onBoardPosition = new Vector2(300, 100) });
+        UnblockBoard board = null;
+        EngineHost.OpenScene("Unblock", () =>
+        {
+            Make("Canvas", typeof(Canvas));
+            Make("Canvas/Holder", typeof(RectTransform));
+            board = Make("Canvas/Holder/Board", typeof(RectTransform), typeof(UnblockBoard)).GetComponent<UnblockBoard>();
+        });
+        board.LoadLevel(level);
+        EngineHost.Frame();
+        Assert.Equal(Vector2.zero, Slide(board, "Square", 0, 100));
+        Assert.Equal(new Vector2(100, 0), Slide(board, "Square", 300, 0));
+    }
 }

@@ -215,9 +215,9 @@ namespace MiniGameUnblock
         }
 
         /// <summary>
-        /// Scans outward cell by cell until CheckTakenBoardPosition reports a taken or off-board
-        /// cell. Left and bottom scan from the block's origin row or column, right and top from
-        /// just past its far edge; only that one line of cells is checked.
+        /// Scans outward line by line until LineTaken reports a taken or off-board cell. Left and
+        /// bottom scan from just before the block's origin, right and top from just past its far
+        /// edge; each line spans the block's whole side.
         /// </summary>
         private void AvailablePositions()
         {
@@ -227,7 +227,7 @@ namespace MiniGameUnblock
             fields_left = 0;
             --x;
 
-            while(!board.CheckTakenBoardPosition(x, y))
+            while(!LineTaken(x, y, true))
             {
                 ++fields_left;
                 --x;
@@ -239,7 +239,7 @@ namespace MiniGameUnblock
             fields_bottom = 0;
             --y;
 
-            while (!board.CheckTakenBoardPosition(x, y))
+            while (!LineTaken(x, y, false))
             {
                 ++fields_bottom;
                 --y;
@@ -251,7 +251,7 @@ namespace MiniGameUnblock
             fields_right = 0;
             x += blockWidth;
 
-            while (!board.CheckTakenBoardPosition(x, y))
+            while (!LineTaken(x, y, true))
             {
                 ++fields_right;
                 ++x;
@@ -263,11 +263,28 @@ namespace MiniGameUnblock
             fields_top = 0;
             y += blockHeight;
 
-            while (!board.CheckTakenBoardPosition(x, y))
+            while (!LineTaken(x, y, false))
             {
                 ++fields_top;
                 ++y;
             }
+        }
+
+        /// <summary>
+        /// True if any cell beside the block at x, y is taken: a column of blockHeight cells when
+        /// column is set, else a row of blockWidth cells.
+        /// </summary>
+        private bool LineTaken(int x, int y, bool column)
+        {
+            for (int i = 0; i < (column ? blockHeight : blockWidth); ++i)
+            {
+                if (board.CheckTakenBoardPosition(column ? x : x + i, column ? y + i : y))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         private void ClampHorizontalMovement()

@@ -45,16 +45,14 @@ namespace MiniGameUnblock
             {
                 for (int j = 0; j < boardSize.x; ++j)
                 {
-                    // Level data is read as row-major with row length boardSize.y, which matches
-                    // the layout only on square boards.
-                    takenPositions[j, i] = level.takenPositions[i * boardSize.y + j];
+                    // Level data is read as row-major with row length boardSize.x.
+                    takenPositions[j, i] = level.takenPositions[i * boardSize.x + j];
                 }
             }
 
             GetComponent<RectTransform>().sizeDelta = new Vector2(boardSize.x * unitSize, boardSize.y * unitSize);
             transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(boardSize.x * unitSize * boardBgSizeFactor, boardSize.y * unitSize * boardBgSizeFactor);
-            // A z scale of zero flattens the board's parent on that axis.
-            transform.parent.GetComponent<RectTransform>().localScale = new Vector3(boardScale.x, boardScale.y, 0);
+            transform.parent.GetComponent<RectTransform>().localScale = new Vector3(boardScale.x, boardScale.y, 1);
 
             for (int i = 0; i < level.blocksOnBoard.Count; ++i)
             {

@@ -16,7 +16,7 @@ namespace MiniGameUnblock
         public CurrentExitPosition exitPosition;
 
         /// <summary>
-        /// Taken flag per cell, indexed row times boardSize.y plus column; length needs to be at
+        /// Taken flag per cell, indexed row times boardSize.x plus column; length needs to be at
         /// least boardSize.x times boardSize.y.
         /// </summary>
         public bool[] takenPositions;

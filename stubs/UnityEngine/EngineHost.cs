@@ -244,7 +244,7 @@ namespace UnityEngine
         /// <summary>A drag from one screen point to another in steps, one frame a step.</summary>
         public static void Drag(GameObject target, Vector2 from, Vector2 to, int steps = 5)
         {
-            var data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
+            var data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerPress = HandlerOf<IPointerDownHandler>(target) ?? HandlerOf<IPointerClickHandler>(target) };
             Execute<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             for (int i = 1; i <= steps; i++)
             {
@@ -257,6 +257,16 @@ namespace UnityEngine
             }
             Execute<IEndDragHandler>(target, h => h.OnEndDrag(data));
             Execute<IPointerUpHandler>(target, h => h.OnPointerUp(data));
+        }
+
+        /// <summary>The nearest object, from target up, with a T handler: the object a press goes to.</summary>
+        static GameObject HandlerOf<T>(GameObject target)
+        {
+            for (Transform t = target.transform; t != null; t = t.parent)
+            {
+                if (t.gameObject.GetComponents<T>().Length > 0) return t.gameObject;
+            }
+            return null;
         }
 
         /// <summary>Calls the handlers on the nearest object, from target up, that has any.</summary>

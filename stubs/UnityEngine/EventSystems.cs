@@ -57,6 +57,7 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
         public Vector2 delta { get; set; }
+        public GameObject pointerPress { get; set; }
     }
 
     public class EventSystem : UIBehaviour
