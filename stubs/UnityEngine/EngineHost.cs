@@ -272,15 +272,11 @@ namespace UnityEngine
         /// <summary>Calls the handlers on the nearest object, from target up, that has any.</summary>
         public static void Execute<T>(GameObject target, Action<T> call)
         {
-            for (Transform t = target.transform; t != null; t = t.parent)
+            GameObject handler = HandlerOf<T>(target);
+            if (handler == null) return;
+            foreach (T h in handler.GetComponents<T>())
             {
-                T[] handlers = t.gameObject.GetComponents<T>();
-                if (handlers.Length == 0) continue;
-                foreach (T h in handlers)
-                {
-                    if (!(h is Behaviour b) || b.isActiveAndEnabled) call(h);
-                }
-                return;
+                if (!(h is Behaviour b) || b.isActiveAndEnabled) call(h);
             }
         }
 
