@@ -35,7 +35,7 @@ public class GardeningLevelManager : LevelManagerBase {
         {
             // Recipe ingredient 1 belongs to this gardening game; each of its tasks adds an 80x80
             // icon and widens the strip by 90.
-            for (int i = 0; i < GlobalVariables.selectedPotionRecipe.ingredients[1].miniGameTasks.Count; i++)
+            for (int i = 0; i < GlobalVariables.selectedPotionRecipe.ingredients[(int)MiniGamesEnum.Gardening].miniGameTasks.Count; i++)
             {
                 contentHolder.GetComponent<RectTransform>().sizeDelta = new Vector2(contentHolder.GetComponent<RectTransform>().sizeDelta.x + 90, contentHolder.GetComponent<RectTransform>().sizeDelta.y);
                 GameObject g = new GameObject("ItemToPlant_" + i.ToString());
@@ -46,7 +46,7 @@ public class GardeningLevelManager : LevelManagerBase {
                 g.transform.localPosition = Vector3.zero;
                 g.transform.localScale = Vector3.one;
                 g.GetComponent<RectTransform>().sizeDelta = new Vector2(80, 80);
-                g.GetComponent<Image>().sprite = (Sprite)GlobalVariables.selectedPotionRecipe.ingredients[1].miniGameTasks[i].taskItem;
+                g.GetComponent<Image>().sprite = (Sprite)GlobalVariables.selectedPotionRecipe.ingredients[(int)MiniGamesEnum.Gardening].miniGameTasks[i].taskItem;
             }
         }
 
@@ -64,9 +64,9 @@ public class GardeningLevelManager : LevelManagerBase {
     {
         if (GlobalVariables.selectedPotionRecipe != null)
         {
-            GlobalVariables.selectedPotionRecipe.ingredients[1].miniGamePlayed = true;
+            GlobalVariables.selectedPotionRecipe.ingredients[(int)MiniGamesEnum.Gardening].miniGamePlayed = true;
         }
-        GlobalVariables.lastMiniGamePlayed = 1;
+        GlobalVariables.lastMiniGamePlayed = (int)MiniGamesEnum.Gardening;
         Debug.Log("Gardening is done");
         // A listener is added each time LevelDone runs; LevelManagerBase raises OnLevelDone once
         // unless ResetLevel is called.

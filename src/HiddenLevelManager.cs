@@ -226,7 +226,7 @@ public class HiddenLevelManager : MonoBehaviour
         {
             for (int i = 0; i < hiddenObjectsHolder.childCount; i++)
             {
-                if (GlobalVariables.InRecipe(0, hiddenObjectsHolder.GetChild(i).GetChild(0).GetChild(0).GetComponent<Image>().sprite))
+                if (GlobalVariables.InRecipe((int)MiniGamesEnum.HiddenObject, hiddenObjectsHolder.GetChild(i).GetChild(0).GetChild(0).GetComponent<Image>().sprite))
                 {
                     chosenItems.Add(i);
                     indexPool.Remove(i);
@@ -236,7 +236,7 @@ public class HiddenLevelManager : MonoBehaviour
             }
             // Lowers the count by the number of recipe tasks, not by the number of items matched
             // above.
-            itemsToFind -= GlobalVariables.selectedPotionRecipe.ingredients[0].miniGameTasks.Count;
+            itemsToFind -= GlobalVariables.selectedPotionRecipe.ingredients[(int)MiniGamesEnum.HiddenObject].miniGameTasks.Count;
         }
 
         for (int i = 0; i < itemsToFind; i++)
@@ -355,9 +355,9 @@ public class HiddenLevelManager : MonoBehaviour
 
                         if (GlobalVariables.selectedPotionRecipe != null)
                         {
-                            GlobalVariables.selectedPotionRecipe.ingredients[0].miniGamePlayed = true;
+                            GlobalVariables.selectedPotionRecipe.ingredients[(int)MiniGamesEnum.HiddenObject].miniGamePlayed = true;
                         }
-                        GlobalVariables.lastMiniGamePlayed = 0;
+                        GlobalVariables.lastMiniGamePlayed = (int)MiniGamesEnum.HiddenObject;
 
                         Timer.Schedule(this, 2f, () => {
                             GameObject.Find("Canvas").GetComponent<MenuManager>().LoadAdequateScene("06_PotionMaking");
@@ -404,7 +404,7 @@ public class HiddenLevelManager : MonoBehaviour
 
             if (GlobalVariables.selectedPotionRecipe != null)
             {
-                GlobalVariables.CompleteTask(0, hiddenObjectsHolder.GetChild(itemIndex).GetChild(0).GetChild(0).GetComponent<Image>().sprite);
+                GlobalVariables.CompleteTask((int)MiniGamesEnum.HiddenObject, hiddenObjectsHolder.GetChild(itemIndex).GetChild(0).GetChild(0).GetComponent<Image>().sprite);
             }
 
             //Ako je pogodak bio posletti od itema koji treba da se pogode zavrsava se mini igra
@@ -420,9 +420,9 @@ public class HiddenLevelManager : MonoBehaviour
                 
                 if (GlobalVariables.selectedPotionRecipe != null)
                 {
-                    GlobalVariables.selectedPotionRecipe.ingredients[0].miniGamePlayed = true;
+                    GlobalVariables.selectedPotionRecipe.ingredients[(int)MiniGamesEnum.HiddenObject].miniGamePlayed = true;
                 }
-                GlobalVariables.lastMiniGamePlayed = 0;
+                GlobalVariables.lastMiniGamePlayed = (int)MiniGamesEnum.HiddenObject;
                 
                 Invoke("ShowWinScreen", 2f);
             }

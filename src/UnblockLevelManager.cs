@@ -50,7 +50,7 @@ public class UnblockLevelManager : MonoBehaviour
         {
             // currentLevel was already incremented in NextLevel, so currentLevel-1 is the board
             // that was just solved.
-            GlobalVariables.selectedPotionRecipe.ingredients[2].miniGameTasks[currentLevel-1].completed = true;
+            GlobalVariables.selectedPotionRecipe.ingredients[(int)MiniGamesEnum.Unblock].miniGameTasks[currentLevel-1].completed = true;
         }
         try
         {
@@ -102,9 +102,9 @@ public class UnblockLevelManager : MonoBehaviour
 
             if(GlobalVariables.selectedPotionRecipe != null)
             {
-                GlobalVariables.selectedPotionRecipe.ingredients[2].miniGamePlayed = true;
+                GlobalVariables.selectedPotionRecipe.ingredients[(int)MiniGamesEnum.Unblock].miniGamePlayed = true;
             }
-            GlobalVariables.lastMiniGamePlayed = 2;
+            GlobalVariables.lastMiniGamePlayed = (int)MiniGamesEnum.Unblock;
 
             GameObject.Find("Canvas").GetComponent<MenuManager>().LoadAdequateScene("06_PotionMaking");
         }
@@ -142,7 +142,7 @@ public class UnblockLevelManager : MonoBehaviour
             item.GetComponent<RectTransform>().localScale = Vector3.one;
             if (GlobalVariables.selectedPotionRecipe != null)
             {
-                item.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = (Sprite)GlobalVariables.selectedPotionRecipe.ingredients[2].miniGameTasks[index].taskItem;
+                item.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = (Sprite)GlobalVariables.selectedPotionRecipe.ingredients[(int)MiniGamesEnum.Unblock].miniGameTasks[index].taskItem;
             }
         }
         catch (System.Exception e)
