@@ -38,7 +38,7 @@ public class HiddenLevelManager : MonoBehaviour
 
     public AdvancedLevelData[] levels;
 
-    private int temp;
+    private int pickedIndex;
     private GameObject clone;
     private List<int> chosenItems = new List<int>();
     private List<int> indexPool = new List<int>();
@@ -243,10 +243,10 @@ public class HiddenLevelManager : MonoBehaviour
         {
             // Random pick without replacement, so no item is chosen twice. indexPool must hold at
             // least itemsToFind entries.
-            temp = indexPool[Random.Range(0, indexPool.Count)];
-            chosenItems.Add(temp);
-            indexPool.Remove(temp);
-            InstantiateItemToFind(temp);
+            pickedIndex = indexPool[Random.Range(0, indexPool.Count)];
+            chosenItems.Add(pickedIndex);
+            indexPool.Remove(pickedIndex);
+            InstantiateItemToFind(pickedIndex);
         }
         //rasiri ItemsToFindHolder da bi se videli i poslednji elementi
         itemsToFindHolder.GetComponent<RectTransform>().sizeDelta = new Vector2(itemsToFindHolder.GetComponent<RectTransform>().sizeDelta.x + 50, itemsToFindHolder.GetComponent<RectTransform>().sizeDelta.y);

@@ -7,16 +7,16 @@ using UnityEngine.UI;
 /// </summary>
 public class Menu : MonoBehaviour
 {
-    private Animator _animtor;
+    private Animator _animator;
 
     public bool IsOpen
     {
-        get => _animtor.GetBool("IsOpen"); set => _animtor.SetBool("IsOpen", value);
+        get => _animator.GetBool("IsOpen"); set => _animator.SetBool("IsOpen", value);
     }
 
     public void Awake()
     {
-        _animtor = GetComponent<Animator>();
+        _animator = GetComponent<Animator>();
         var rectTransform = GetComponent<RectTransform>();
         // Zero offsets make the panel fill its anchors no matter how it was placed in the editor.
         var offset = new Vector2 (0f, 0f);

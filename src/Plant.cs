@@ -113,7 +113,7 @@ public class Plant : LevelManagerBase {
         }
     }
 
-    private void SelectSeed(string s, Object image) {
+    private void SelectSeed(string categoryName, Object image) {
         transform.Find("SeedBagHolder/AnimationHolder/Bag/SeedType").GetComponent<Image>().sprite = (Sprite)image;
         // The flower uses the same sprite as the seed, and LevelDone later saves that sprite as
         // the task result.

@@ -119,12 +119,12 @@ public class PotionMakingManager : LevelManagerBase {
         go.GetComponent<Image>().preserveAspect = true;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;
-        ItemDrag id = go.GetComponent<ItemDrag>();
-        id.targets.Add(itemsTarget);
-        id.topLimitTransform = topLimit;
-        id.OnItemDone.AddListener(
+        ItemDrag itemDrag = go.GetComponent<ItemDrag>();
+        itemDrag.targets.Add(itemsTarget);
+        itemDrag.topLimitTransform = topLimit;
+        itemDrag.OnItemDone.AddListener(
             () => {
-                id.gameObject.SetActive(false);
+                itemDrag.gameObject.SetActive(false);
             }
         );
         Debug.Log("Instanciran item tipa: " + type);
