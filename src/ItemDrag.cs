@@ -137,7 +137,7 @@ public class ItemDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             }
 
             bool inside = targetCollider.enabled && targetCollider.gameObject.activeInHierarchy
-                && targetCollider.OverlapPoint((Vector2)transform.position);
+                && targetCollider.OverlapPoint(transform.position);
             bool wasInside = targetsInside.Contains(target);
 
             if (inside && !wasInside)
